@@ -22,7 +22,7 @@ public class CameraFollow : MonoBehaviour {
         Vector3 rel = camera.WorldToScreenPoint(playerToFollow.transform.position);
         // Divides pixel position by screen size so it compares with bounds; 0.5 means screen
         // centre.
-        Vector2 relS = new Vector3(rel.x / Screen.width, rel.y / Screen.height);
+        Vector2 relS = new Vector2(rel.x / Screen.width, rel.y / Screen.height);
 
         if (bounds.xMin > relS.x) {
             // Negative when left of the box, so the camera moves left; the step grows with how far
